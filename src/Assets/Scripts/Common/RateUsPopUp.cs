@@ -1,0 +1,8 @@
+public class RateUsPopUp : BasePopUp
+{
+    public void Rate()
+    {
+        UnlockManager.instance.SetRateused();
+        Close();
+    }
+}
