@@ -58,6 +58,7 @@ namespace UnityEngine
             Engine.Clear();
             PlayerPrefs.s_Values.Clear();
             AudioListener.volume = 1f;
+            Time.time = 0f;
             currentScene = null;
         }
 

@@ -46,7 +46,7 @@ public class MakeCakeTests : Play
         Start("Level_MakeCake");
         Run("wait 9;drag Tool2 Cake3;wait 2;tap Style2;wait 3;drag Item1 Slot1;drag Item2 Slot2;drag Item3 Slot3;drag Item4 Slot4;wait 4");
         Assert.False(Page.STEP_2);
-        Run("drag Item5 Slot5;wait 4");
+        Run("drag Item5 Slot5;wait 6");
         Assert.True(Page.STEP_2);
         Assert.False(Shown("SelectFruitPopup"));
         Assert.True(Game.m_CakeList[2].FindChild("Fruit/Fruit2").gameObject.activeSelf);
