@@ -218,7 +218,7 @@ namespace UnityEngine
         public Color color = Color.white;
         public int sortingOrder;
         Material m_Material;
-        public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
+        public Material material { get { return m_Material ?? (m_Material = new Material()); } }
     }
 
     public class Texture2D : Object
@@ -313,13 +313,13 @@ namespace UnityEngine
         internal static List<Coroutine> Coroutines = new List<Coroutine>();
         static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static List<KeyValuePair<Object, float>> s_Doomed = new List<KeyValuePair<Object, float>>();
-        static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static Dictionary<Tuple<Type, string>, MethodInfo> s_Methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         internal static bool Loading, BuildingPrefab;
         internal static string PendingScene;
 
         internal static MethodInfo Find(Type type, string name)
         {
-            string key = type.FullName + "." + name;
+            var key = Tuple.Create(type, name);
             MethodInfo m;
             if (s_Methods.TryGetValue(key, out m)) return m;
             for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)

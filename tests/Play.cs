@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,6 @@ public abstract class Play
 
     protected int Count(string line)
     {
-        return printed.ToString().Split('\n').Length - printed.ToString().Replace(line + "\n", "").Split('\n').Length;
+        return printed.ToString().Split('\n').Count(printedLine => printedLine == line);
     }
 }
