@@ -49,6 +49,7 @@ public static partial class Scenes
         ring.bg = Image(ring.container, "Bg");
         ring.ring = Image(ring.container, "Ring", 0f, 100f);
         ring.wire = Image(ring.container, "Wire", 0f, 100f);
+        ring.wire.color = new Color(1f, 1f, 1f, 0f);
         ring.topPartsPoints = Node(ring.container, "Places");
         ring.topParts = Node(ring.container, "Parts");
         ring.bottomPartsPoints = Inactive(Node(ring.container, "BottomPoints"));
@@ -58,7 +59,9 @@ public static partial class Scenes
             BoxCollider2D place = Collider(ring.topPartsPoints, "Place" + i, 30f * i - 90f, 100f, 24f, 24f);
             parts[i - 1] = Image(ring.topParts, "Part" + i, 30f * i - 90f, 100f);
             Node(ring.bottomPartsPoints, "Part" + i, 60f * i - 180f, -200f);
-            Tool(parts[i - 1].transform, ring.OnPartHover, place);
+            CollisionTriggerTool tool = Tool(parts[i - 1].transform, ring.OnPartHover, place);
+            tool.m_OnStartDrag.AddListener(dragged => ring.ShowLight());
+            tool.m_OnHover.AddListener(landed => ring.HideLight());
         }
         ring.part1 = parts[0];
         ring.part2 = parts[1];

@@ -22,6 +22,7 @@ public static partial class Scenes
         popup.styles = Node(popup.container, "Styles");
         popup.bgKuang = Inactive(Image(popup.container, "bgKuang")).transform;
         popup.handTip = (RectTransform)Inactive(Image(popup.container, "HandTip")).transform;
+        Button(popup.container, "Close", popup.ClosePopup, 200f, 200f);
         for (int s = 1; s <= 4; s++)
         {
             string style = s.ToString();
