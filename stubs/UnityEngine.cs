@@ -226,7 +226,7 @@ namespace UnityEngine
         public int width, height;
         Color[] m_Pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; }
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
+        public void SetPixel(int x, int y, Color color) { m_Pixels[(y % height + height) % height * width + (x % width + width) % width] = color; }
         public Color GetPixel(int x, int y) { return m_Pixels[y * width + x]; }
         public void Apply() { }
         public byte[] GetRawTextureData()

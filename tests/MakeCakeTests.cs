@@ -85,12 +85,13 @@ public class MakeCakeTests : Play
     public void PaintedCardAndItsColourGoOntoTheCake()
     {
         Start("Level_MakeCake");
-        Run("wait 9;drag Tool5 Card;wait 2;drag Paper Corner1;tap CardColor2;wait 1;tap Done;wait 2");
+        Run("wait 9;drag Tool5 Card;wait 2;drag Paper Corner1;drag Paper CardColor1;tap CardColor2;wait 1;tap Done;wait 2");
         Assert.True(Page.STEP_5);
         Assert.Equal(Cake.s_CakeCardColorList[1], Game.m_Card.FindChild("Bg").GetComponent<SpriteRenderer>().color);
         Texture2D card = Find("Picture").GetComponent<SpriteRenderer>().sprite.texture;
         Assert.Equal(Color.black, card.GetPixel(MakeCakeGameController.s_CakeCardWidth / 2, MakeCakeGameController.s_CakeCardHeight / 2));
         Assert.Equal(new Color(0, 0, 0, 0), card.GetPixel(MakeCakeGameController.s_CakeCardWidth - 3, 3));
+        Assert.Equal(new Color(0, 0, 0, 0), card.GetPixel(25, MakeCakeGameController.s_CakeCardHeight - 44));
         Assert.Equal(card.width * card.height * 4, Game.m_Cake.m_CardData.Length);
     }
 

@@ -23,7 +23,7 @@ public class CardPaintPopup : BasePopUp, IBeginDragHandler, IDragHandler
         m_LastPixel = ToPixel(eventData.position);
     }
 
-    // A stroke paints a line five pixels wide from the last point to this one.
+    // A stroke paints a line five pixels wide from the last point to this one, within the paper.
     public void OnDrag(PointerEventData eventData)
     {
         Vector2 pixel = ToPixel(eventData.position);
@@ -35,7 +35,9 @@ public class CardPaintPopup : BasePopUp, IBeginDragHandler, IDragHandler
             {
                 for (int dy = -2; dy <= 2; dy++)
                 {
-                    m_CardTexture.SetPixel((int)p.x + dx, (int)p.y + dy, Color.black);
+                    int x = (int)p.x + dx, y = (int)p.y + dy;
+                    if (x >= 0 && y >= 0 && x < m_CardTexture.width && y < m_CardTexture.height)
+                        m_CardTexture.SetPixel(x, y, Color.black);
                 }
             }
         }
