@@ -161,7 +161,7 @@ public class SelectFruitPopup : BasePopUp
 
 	public void ClosePopup()
 	{
-		DG.Tweening.DOTween.KillAll ();
+		DOTween.KillAll ();
 		StopAllCoroutines ();
 		Close ();
 	}

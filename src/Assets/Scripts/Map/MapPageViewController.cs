@@ -54,7 +54,6 @@ public class MapPageViewController : MonoBehaviour
             m_CurrentUnlockMap = (int)BasePageManager.sharedData["UnlockedMap"];
             BasePageManager.sharedData.Remove("UnlockedMap");
             m_HaveUnlockMap = true;
-            Transform mapPoint = m_LevelButtonRoot.GetChild(m_CurrentUnlockMap - 1);
             SetLevelButtonState(m_CurrentUnlockMap, LEVEL_BUTTON_STATE_LOCK);
         }
     }

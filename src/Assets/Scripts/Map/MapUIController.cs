@@ -27,14 +27,14 @@ public class MapUIController : MonoBehaviour
         btnStore.DOAnchorPosY(-60, 0.2f).SetEase(Ease.OutBack).SetDelay(0.4f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0.4f);
         int audio = PlayerPrefs.GetInt("audio", 1);
-        btnSound.GetComponent<UnityEngine.UI.Toggle>().isOn = audio == 0;
-        btnSound.GetComponent<UnityEngine.UI.Toggle>().onValueChanged.AddListener(delegate { OnAudioChange(btnSound.GetComponent<UnityEngine.UI.Toggle>().isOn); });
+        btnSound.isOn = audio == 0;
+        btnSound.onValueChanged.AddListener(delegate { OnAudioChange(btnSound.isOn); });
     }
 
     private void OnAudioChange(bool flag)
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        btnSound.GetComponent<UnityEngine.UI.Toggle>().isOn = flag;
+        btnSound.isOn = flag;
         PlayerPrefs.SetInt("audio", flag ? 0 : 1);
         AudioListener.volume = flag ? 0f : 1f;
         PlayerPrefs.Save();

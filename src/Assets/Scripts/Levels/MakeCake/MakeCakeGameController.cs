@@ -118,7 +118,6 @@ public class MakeCakeGameController : BaseView
             s_CurrentSelectCakeIndex = -1;
             Debug.LogError("OnTool2Hover error in MakeCakeGameController");
         }
-        Transform arrow = col.FindChild("arrow");
         s.OnComplete(() =>
         {
             ShowColorPaletterPopup(tool.transform);
@@ -187,7 +186,6 @@ public class MakeCakeGameController : BaseView
         s.Append(tool.drager.dragTarget.DOMove(col.GetChild(3).position, 0.2f));
         s.Play();
         tool.HideDraggingTip();
-        Transform arrow = col.FindChild("arrow");
         s.OnComplete(() =>
         {
             ShowSelectBufferPopup(tool.transform);
